@@ -171,5 +171,8 @@ namespace WebPageSplitter
 			}
 			return Url;
 		}
+
+		// public
+		public enum PageFunctionRetVals {Success = 0, Cancel = -1};
 	}
 }

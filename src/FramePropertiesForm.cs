@@ -156,8 +156,8 @@ namespace WebPageSplitter
 			// A dropped item always reports, even with nothing edited.
 			if (nameBox.Modified || urlBox.Modified || urlTypeChanged || droppedItem)
 			{
-				// The URL is rebuilt as combo text plus box text.
-				FramePropertiesEventArgs fpe = new FramePropertiesEventArgs(nameBox.Text, urlTypeBox.Text + urlBox.Text);
+				// The URL is rebuilt as combo text plus box text; the blank entry's "\n" is trimmed away.
+				FramePropertiesEventArgs fpe = new FramePropertiesEventArgs(nameBox.Text, urlTypeBox.Text.Trim() + urlBox.Text);
 				// A listener must be subscribed before OK is pressed, since the event is raised
 				// without a null check.
 				FrameProperties(this, fpe);

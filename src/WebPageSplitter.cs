@@ -37,6 +37,7 @@ namespace WebPageSplitter
 
         private bool pageModified = false;
         private bool pageSavedOnce = false;
+        private string pageFileName;
 
         public WebPageSplitter()
         {
@@ -52,6 +53,7 @@ namespace WebPageSplitter
             {
                 page = openedPage;
                 page.Name = new System.IO.FileInfo(fileName).Name;
+                pageFileName = new System.IO.FileInfo(fileName).FullName;
                 this.Text = PROGRAM_NAME + ": " + page.Name;
                 LoadPage();
                 EnablePageGUI();
@@ -192,6 +194,7 @@ namespace WebPageSplitter
             foreach(MenuItem item in frameMenu.MenuItems)
             {
                 frameContextMenu.MenuItems.Add(item.CloneMenu());
+                item.Enabled = false;
             }
         }
 
@@ -396,6 +399,7 @@ namespace WebPageSplitter
             // with none selected this line would fail.
             selectedFramePanel.Frame.Name = e.Name;
             selectedFramePanel.Frame.Url = e.Url;
+            UnselectFramePanel();
             PageModified();
             LoadPage();
         }
@@ -486,6 +490,7 @@ namespace WebPageSplitter
                         DeletePage();
                         page = openedPage;
                         page.Name = new System.IO.FileInfo(fileName).Name;
+                        pageFileName = new System.IO.FileInfo(fileName).FullName;
                         this.Text = WebPageSplitter.PROGRAM_NAME + ": " + page.Name;
                         LoadPage();
                         EnablePageGUI();
@@ -517,9 +522,8 @@ namespace WebPageSplitter
                 return SavePageAs();
             }
 
-            // page.Name is only the file name without a folder (set from FileInfo.Name), so this
-            // save is resolved against the current working directory.
-            int retValue = FileHandling.SavePage(page, page.Name);
+            // page.Name is only the file name; pageFileName keeps the full path of the last open or save.
+            int retValue = FileHandling.SavePage(page, pageFileName);
             if(retValue < 0)
             {
                 System.Windows.Forms.MessageBox.Show("Problem Saving File.", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -558,9 +562,10 @@ namespace WebPageSplitter
                 }
                 else
                 {
-                    // Only the file name part is kept as the page name; it is shown in the title
-                    // bar and reused by SavePage.
+                    // Only the file name part is kept as the page name, shown in the title bar;
+                    // SavePage reuses the full path.
                     page.Name = new System.IO.FileInfo(fileName).Name;
+                    pageFileName = new System.IO.FileInfo(fileName).FullName;
                     Text = WebPageSplitter.PROGRAM_NAME + ": " + page.Name;
                     PageSaved();
                 }
@@ -852,6 +857,10 @@ namespace WebPageSplitter
 
                 framePanel.FramePanelSelect();
                 frameMenu.Enabled = true;
+                foreach(MenuItem item in frameMenu.MenuItems)
+                {
+                    item.Enabled = true;
+                }
                 // The frame context menu is attached only while a panel is selected, so frame
                 // commands always have a target.
                 ContextMenu = frameContextMenu;
@@ -865,9 +874,13 @@ namespace WebPageSplitter
                 selectedFramePanel.FramePanelUnselect();
             }
 
-            // Disabling the frame menu keeps split, delete and properties from running with
-            // selectedFramePanel null.
+            // Disabling the frame menu and its items keeps split, delete and properties, and
+            // their shortcuts, from running with selectedFramePanel null.
             frameMenu.Enabled = false;
+            foreach(MenuItem item in frameMenu.MenuItems)
+            {
+                item.Enabled = false;
+            }
             selectedFramePanel = null;
             ContextMenu = null;
         }
