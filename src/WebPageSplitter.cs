@@ -194,8 +194,9 @@ namespace WebPageSplitter
             foreach(MenuItem item in frameMenu.MenuItems)
             {
                 frameContextMenu.MenuItems.Add(item.CloneMenu());
-                item.Enabled = false;
             }
+            // Disabled after cloning, so the context menu's copies stay enabled.
+            EnableFrameMenu(false);
         }
 
         // ****************
@@ -856,11 +857,7 @@ namespace WebPageSplitter
                 selectedFramePanel = framePanel;
 
                 framePanel.FramePanelSelect();
-                frameMenu.Enabled = true;
-                foreach(MenuItem item in frameMenu.MenuItems)
-                {
-                    item.Enabled = true;
-                }
+                EnableFrameMenu(true);
                 // The frame context menu is attached only while a panel is selected, so frame
                 // commands always have a target.
                 ContextMenu = frameContextMenu;
@@ -876,13 +873,18 @@ namespace WebPageSplitter
 
             // Disabling the frame menu and its items keeps split, delete and properties, and
             // their shortcuts, from running with selectedFramePanel null.
-            frameMenu.Enabled = false;
-            foreach(MenuItem item in frameMenu.MenuItems)
-            {
-                item.Enabled = false;
-            }
+            EnableFrameMenu(false);
             selectedFramePanel = null;
             ContextMenu = null;
+        }
+
+        void EnableFrameMenu(bool enabled)
+        {
+            frameMenu.Enabled = enabled;
+            foreach(MenuItem item in frameMenu.MenuItems)
+            {
+                item.Enabled = enabled;
+            }
         }
 
         void PageModified()
