@@ -23,9 +23,9 @@ namespace WebPageSplitter
 					if(TextRead!= null)
 						inputString+=TextRead+"\n";
 				} while (TextRead !=null);
+				FileOpen.Close();
 				String[] tokenString = inputString.Split('\n');
 				ReadFrame(tokenString, page.RootFrame);
-				FileOpen.Close();
 			}
 			catch 
 			{
