@@ -23,37 +23,37 @@ namespace WebPageSplitter
 			MinimizeBox = false;
 			this.Text = "Web Page Splitter";
 
-			Label l1 = new Label();
-			l1.Font = new Font("Arial", 15.75F, FontStyle.Bold, GraphicsUnit.Point, (byte)(0));
-			l1.Location = new System.Drawing.Point(16, 24);
-			l1.Size = new System.Drawing.Size(208, 32);
-			l1.Text = "Web Page Splitter";
+			Label titleLabel = new Label();
+			titleLabel.Font = new Font("Arial", 15.75F, FontStyle.Bold, GraphicsUnit.Point, 0);
+			titleLabel.Location = new System.Drawing.Point(16, 24);
+			titleLabel.Size = new System.Drawing.Size(208, 32);
+			titleLabel.Text = "Web Page Splitter";
 			
-			Label l2 = new Label();
-			l2.Location = new System.Drawing.Point(20, 64);
-			l2.Size = new System.Drawing.Size(100, 23);
-			l2.Text = "Version 1.0";
+			Label versionLabel = new Label();
+			versionLabel.Location = new System.Drawing.Point(20, 64);
+			versionLabel.Size = new System.Drawing.Size(100, 23);
+			versionLabel.Text = "Version 1.0";
 
-			Label l3 = new Label();
-			l3.Location = new System.Drawing.Point(20, 96);
-			l3.Size = new System.Drawing.Size(160, 23);
-			l3.Text = "Copyright © 2005 Jane Doe";
+			Label copyrightLabel = new Label();
+			copyrightLabel.Location = new System.Drawing.Point(20, 96);
+			copyrightLabel.Size = new System.Drawing.Size(160, 23);
+			copyrightLabel.Text = "Copyright © 2005 Jane Doe";
 			
-			Label l4 = new Label();
-			l4.Location = new System.Drawing.Point(20, 128);
-			l4.Size = new System.Drawing.Size(236, 33);
-			l4.Text = "For questions, comments and suggestions, please email: jane.doe@mail.example";
+			Label contactLabel = new Label();
+			contactLabel.Location = new System.Drawing.Point(20, 128);
+			contactLabel.Size = new System.Drawing.Size(236, 33);
+			contactLabel.Text = "For questions, comments and suggestions, please email: jane.doe@mail.example";
 			
-			Button b = new Button();
-			b.DialogResult = DialogResult.OK;
-			b.Location = new System.Drawing.Point(80, 176);
-			b.Text = "OK";
+			Button okButton = new Button();
+			okButton.DialogResult = DialogResult.OK;
+			okButton.Location = new System.Drawing.Point(80, 176);
+			okButton.Text = "OK";
 
-			Controls.Add(l1);
-			Controls.Add(l2);
-			Controls.Add(l3);
-			Controls.Add(l4);
-			Controls.Add(b);
+			Controls.Add(titleLabel);
+			Controls.Add(versionLabel);
+			Controls.Add(copyrightLabel);
+			Controls.Add(contactLabel);
+			Controls.Add(okButton);
 
 			ShowDialog();
 		}
