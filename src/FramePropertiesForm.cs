@@ -10,8 +10,8 @@ namespace WebPageSplitter
 		private TextBox urlBox;
 		private ComboBox urlTypeBox;
 		/// <summary>
-		/// The loop at line 76 takes the first prefix that matches, so order matters. Index 1 is
-		/// the default for a dropped item.
+		/// The loop in InitializeFramePropertiesForm takes the first prefix that matches, so order
+		/// matters. Index 1 is the default for a dropped item.
 		/// </summary>
 		private string[] urlTypes = { "\n",
 										"http://", 
@@ -121,7 +121,7 @@ namespace WebPageSplitter
 			nameBox.Size = new Size(Width - (3 * lrMargin) - nameLabel.Width, ctrlHeight);
 			nameBox.Location = new Point(nameLabel.Right + lrMargin, nameLabel.Top);
 
-			urlLabel.Size = nameLabel.Size; ;
+			urlLabel.Size = nameLabel.Size;
 			urlLabel.Location = new Point(nameLabel.Left, nameLabel.Bottom + vMargin);
 			urlTypeBox.Size = new Size(75, ctrlHeight);
 			urlTypeBox.Location = new Point(urlLabel.Right + lrMargin, urlLabel.Top);
