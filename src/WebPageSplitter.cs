@@ -310,7 +310,7 @@ namespace WebPageSplitter
                 // Scales the stored percentage by how far the first child's panel moved; for
                 // example a 40% child whose panel went from 200 to 250 pixels becomes 40 * 250 /
                 // 200 = 50%.
-                selectedFrame.Children[0].Height *= selectedPanel.Children[0].Panel.Height / (float)selectedPanel.Children[0].FramePanelSize.Height;
+                selectedFrame.Children[0].Height *= selectedPanel.Children[0].Panel.Height / selectedPanel.Children[0].FramePanelSize.Height;
                 // The first child is clamped to 5..95 percent so neither side of the split can
                 // collapse to nothing.
                 if(selectedFrame.Children[0].Height > 95)
@@ -329,7 +329,7 @@ namespace WebPageSplitter
             {
                 // Same scaling as the horizontal case, applied to widths; for example 30% at 300
                 // pixels dragged to 200 pixels gives 30 * 200 / 300 = 20%.
-                selectedFrame.Children[0].Width *= selectedPanel.Children[0].Panel.Width / (float)selectedPanel.Children[0].FramePanelSize.Width;
+                selectedFrame.Children[0].Width *= selectedPanel.Children[0].Panel.Width / selectedPanel.Children[0].FramePanelSize.Width;
                 if(selectedFrame.Children[0].Width > 95)
                 {
                     selectedFrame.Children[0].Width = 95;
